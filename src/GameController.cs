@@ -252,14 +252,14 @@ public class GameController : MonoBehaviour {
 		timer = RoundTime;
 		// Targets grow by 800, 1600, 2400, then 3000 per round from then on. Starting from 800 the
 		// targets run 1600, 3200, 5600, 8600, 11600.
+		// Added on top of the previous target, so an unused score surplus does not lower the next
+		// target.
+		TargetManager.targetScore += targetScoreBaseIncrement;
 		targetScoreBaseIncrement += TargetScoreIncrement;
 		if (targetScoreBaseIncrement > 3000) {
 			//Cap target
 			targetScoreBaseIncrement = 3000;
 		}
-		// Added on top of the previous target, so an unused score surplus does not lower the next
-		// target.
-		TargetManager.targetScore += targetScoreBaseIncrement;
 
 		round++;
 	}
