@@ -214,6 +214,7 @@ public class JobTests : SceneTest {
 		float timer = s.game.timer;
 		s.Wait(2);
 		Assert.Equal(timer, s.game.timer);
+		Assert.Equal(0, Time.timeScale);
 		Assert.True(s.pause.IsOpen);
 		s.Do("resume");
 		Assert.False(s.pause.IsOpen);
@@ -260,8 +261,8 @@ public class JobTests : SceneTest {
 		s.Do("boats");
 		Assert.Equal("Speedboat", s.playerSelect.boatName.text);
 		Assert.Equal("2/3", s.playerSelect.unlockedCountText.text);
-		string log = Output(() => s.Do("drag 200"));
-		Assert.Contains("sound: scroll", log);
+		string log = Output(() => s.Do("drag 190"));
+		Assert.Equal(2, log.Split("sound: scroll").Length);
 		Assert.Equal(("Trawler", "Buy now"), (s.playerSelect.boatName.text, s.playerSelect.selectPlayerButtonText.text));
 		Assert.True(s.playerSelect.padlock.activeSelf);
 		s.Do("select");
@@ -395,6 +396,8 @@ public class JobTests : SceneTest {
 		Assert.Equal(10, body.velocity.y);
 		s.Wait(0.2f);
 		Assert.InRange(body.velocity.y, 0, 7);
+		s.Wait(1.5f);
+		Assert.Equal(0, body.velocity.y);
 	}
 
 	[Fact]

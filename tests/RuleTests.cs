@@ -42,11 +42,15 @@ public class RuleTests : SceneTest {
 
 	[Fact]
 	public void ItemsSpawnAtAnEdgeAndMinesBobUntilCaught() {
-		GameObject mine = UnityEngine.Object.Instantiate(s.minePrefab);
+		GameObject[] items = Enumerable.Range(0, 6).Select(i => UnityEngine.Object.Instantiate(s.minePrefab)).ToArray();
 		Host.Frame(Scene.FrameTime);
+		foreach (GameObject item in items) {
+			Assert.InRange(System.Math.Abs(item.transform.position.x), 14.9f, 15);
+			Assert.InRange(item.transform.position.y, -4.5f, 1.01f);
+		}
+		Assert.Contains(items, i => i.transform.position.x > 0);
+		GameObject mine = items[0];
 		Vector3 start = mine.transform.position;
-		Assert.InRange(System.Math.Abs(start.x), 14.9f, 15);
-		Assert.InRange(start.y, -4.5f, 1.01f);
 		s.Wait(0.5f);
 		Assert.InRange(mine.transform.position.y - start.y, 0.09f, 0.11f);
 		mine.GetComponent<Fish>().FishCaught();
