@@ -169,6 +169,10 @@ public class JobTests : SceneTest {
 		Assert.Equal(10, Coins);
 		Assert.Equal("10", s.store.currencyBalance.text);
 		Assert.False(coin);
+		s.Do("debug");
+		for (int i = 0; i < 200; i++)
+			s.Do("press 5");
+		Assert.InRange(UnityEngine.Object.FindObjectsOfType<Coin>().Length, 50, 110);
 	}
 
 	[Fact]
