@@ -286,20 +286,20 @@ public class JobTests : SceneTest {
 		s.Do("phone");
 		s.Do("boats");
 		s.Do("drag -200");
-		s.playerSelect.SelectPlayer();
+		s.Do("select");
 		Assert.True(s.store.loadingIndicator.activeSelf);
-		Host.Frame(Scene.FrameTime);
+		s.Wait(1);
 		Assert.False(s.store.loadingIndicator.activeSelf);
 		Assert.Equal(0, StoreInventory.GetItemBalance("player2"));
 		Assert.Equal("Buy now", s.playerSelect.selectPlayerButtonText.text);
-		s.store.RestorePurchases();
+		s.Do("restore");
 		Assert.True(s.store.loadingIndicator.activeSelf);
-		Host.Frame(Scene.FrameTime);
+		s.Wait(1);
 		Assert.False(s.store.loadingIndicator.activeSelf);
 		SoomlaStore.marketAnswersPaidForTests = true;
 		try {
-			s.playerSelect.SelectPlayer();
-			Host.Frame(Scene.FrameTime);
+			s.Do("select");
+			s.Wait(1);
 		} finally {
 			SoomlaStore.marketAnswersPaidForTests = false;
 		}

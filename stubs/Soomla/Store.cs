@@ -1,5 +1,5 @@
 // Stand-in for the Soomla in-app store (a billing service, not rebuilt): balances are kept in
-// PlayerPrefs, in memory, and the market answers every purchase unpaid.
+// PlayerPrefs, in memory, and the market answers every purchase unpaid, a second later.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,16 +77,17 @@ namespace Soomla.Store {
 			items = storeAssets.GetCurrencies().Concat<VirtualItem>(storeAssets.GetGoods()).ToDictionary(i => i.ID);
 		}
 
-		// The market's replies come on the next frame.
+		// The market answers a second later.
 		public static void RestoreTransactions() {
 			StoreEvents.OnRestoreTransactionsStarted();
-			Host.Later(() => StoreEvents.OnRestoreTransactionsFinished(true));
+			Host.Later(1, () => StoreEvents.OnRestoreTransactionsFinished(true));
 		}
 
 		internal static void Buy(PurchasableVirtualItem item) {
 			StoreEvents.OnMarketPurchaseStarted(item);
-			Host.Later(() => {
+			Host.Later(1, () => {
 				if (!marketAnswersPaidForTests) {
+					SoomlaUtils.LogDebug("Market", item.ID + " was not paid for");
 					StoreEvents.OnMarketPurchaseCancelled(item);
 					return;
 				}

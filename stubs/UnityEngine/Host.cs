@@ -11,7 +11,8 @@ namespace UnityEngine {
 	public static class Host {
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<(GameObject obj, float time)> doomed = new List<(GameObject, float)>();
-		internal static Queue<Action> later = new Queue<Action>();
+		internal static List<(float time, Action action)> later = new List<(float, Action)>();
+		static float clock;
 
 		/// <summary>Keeps a host-built object and its children out of the frame loop, as a prefab.</summary>
 		public static GameObject Prefab(GameObject go) {
@@ -39,8 +40,11 @@ namespace UnityEngine {
 		/// <summary>Runs one frame that lasts the given seconds of unscaled time.</summary>
 		public static void Frame(float seconds) {
 			Time.deltaTime = seconds * Time.timeScale;
-			while (later.Count > 0)
-				later.Dequeue()();
+			clock += seconds;
+			foreach (var l in later.Where(l => l.time <= clock).ToList()) {
+				later.Remove(l);
+				l.action();
+			}
 			List<GameObject> live = objects.Where(o => o.activeInHierarchy).ToList();
 			List<MonoBehaviour> scripts = live.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 			foreach (MonoBehaviour s in scripts.Where(s => !s.awoken && Alive(s)).ToList()) {
@@ -92,9 +96,9 @@ namespace UnityEngine {
 			objects.Remove(go);
 		}
 
-		/// <summary>Runs the action at the start of the next frame, as a reply from outside does.</summary>
-		internal static void Later(Action action) {
-			later.Enqueue(action);
+		/// <summary>Runs the action at the start of a frame once the seconds have passed, as a reply from outside.</summary>
+		internal static void Later(float seconds, Action action) {
+			later.Add((clock + seconds, action));
 		}
 	}
 
