@@ -332,8 +332,14 @@ public class Scene {
 		return Show();
 	}
 
-	static T[] All<T>() {
+	public static T[] All<T>() {
 		return UnityEngine.Object.FindObjectsOfType<T>();
+	}
+
+	/// <summary>The harpoon case's angle in degrees.</summary>
+	public static float Aim(PlayerControl boat) {
+		Quaternion q = boat.harpoonCase.transform.rotation;
+		return (float)(2 * Math.Atan2(q.z, q.w) * Mathf.Rad2Deg);
 	}
 
 	/// <summary>The open menus with their visible texts, then the play state.</summary>
@@ -353,11 +359,9 @@ public class Scene {
 			}
 		s.AppendFormat("\nstate: {0}, round {1}, timer {2:0.0}, score {3}, target {4}, coins {5}", game.gameState, game.round, game.timer,
 			ScoreManager.score, TargetManager.targetScore, StoreInventory.GetItemBalance("fishing_coin_currency"));
-		foreach (PlayerControl boat in All<PlayerControl>()) {
-			Quaternion aim = boat.harpoonCase.transform.rotation;
+		foreach (PlayerControl boat in All<PlayerControl>())
 			s.AppendFormat("\n{0} at {1}, harpoon {2} at {3}, aim {4:0}", boat.name, (Vector2)boat.transform.position, boat.GetHarpoonStatus(),
-				(Vector2)boat.harpoon.transform.position, 2 * Math.Atan2(aim.z, aim.w) * Mathf.Rad2Deg);
-		}
+				(Vector2)boat.harpoon.transform.position, Aim(boat));
 		Fish[] water = All<Fish>();
 		if (water.Length > 0)
 			s.Append("\nwater: " + string.Join(", ", water.Select(f => f.name + (f.caught ? " (caught)" : "") + " " + (Vector2)f.transform.position)));

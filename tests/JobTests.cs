@@ -25,11 +25,11 @@ public abstract class SceneTest {
 		s.Wait(4);
 	}
 
-	protected static PlayerControl Boat { get { return UnityEngine.Object.FindObjectsOfType<PlayerControl>().SingleOrDefault(); } }
+	protected static PlayerControl Boat { get { return Scene.All<PlayerControl>().SingleOrDefault(); } }
 	protected static int Coins { get { return StoreInventory.GetItemBalance("fishing_coin_currency"); } }
 
 	protected static string Label<T>() {
-		return UnityEngine.Object.FindObjectsOfType<T>().Cast<Component>().Single().GetComponent<Text>().text;
+		return Scene.All<T>().Cast<Component>().Single().GetComponent<Text>().text;
 	}
 
 	// Puts an item where the harpoon will meet it, once its spawn point has placed it.
@@ -81,7 +81,7 @@ public class JobTests : SceneTest {
 		Assert.InRange(s.game.timer, 59.8f, 60);
 		Assert.Equal("Boat 1", Boat.name);
 		s.Wait(2.1f);
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<Fish>());
+		Assert.Single(Scene.All<Fish>());
 	}
 
 	[Fact]
@@ -109,11 +109,11 @@ public class JobTests : SceneTest {
 		s.Do("mouse down 100 100");
 		s.Do("mouse move 800 467");
 		s.Do("mouse up 800 467");
-		Assert.Equal(-90, Aim(boat), 1);
+		Assert.Equal(-90, Scene.Aim(boat), 1);
 		Assert.Equal(HarpoonStatus.IDLE, boat.GetHarpoonStatus());
 		s.Do("mouse down 400 467");
 		s.Do("mouse move 800 467");
-		Assert.Equal(-10, Aim(boat), 1);
+		Assert.Equal(-10, Scene.Aim(boat), 1);
 		s.Do("mouse up 800 467");
 		Assert.Equal(HarpoonStatus.FIRED, boat.GetHarpoonStatus());
 		s.Wait(1.2f);
@@ -124,11 +124,6 @@ public class JobTests : SceneTest {
 		s.Do("press space");
 		s.Do("press space");
 		Assert.Equal(HarpoonStatus.RETURNING, boat.GetHarpoonStatus());
-	}
-
-	static float Aim(PlayerControl boat) {
-		Quaternion q = boat.harpoonCase.transform.rotation;
-		return (float)(2 * Math.Atan2(q.z, q.w) * Mathf.Rad2Deg);
 	}
 
 	[Fact]
@@ -142,7 +137,7 @@ public class JobTests : SceneTest {
 		s.Wait(4);
 		Assert.Equal(100, ScoreManager.score);
 		Assert.False(fish);
-		Text popup = UnityEngine.Object.FindObjectsOfType<PointsPopup>().Single().GetComponent<Text>();
+		Text popup = Scene.All<PointsPopup>().Single().GetComponent<Text>();
 		Assert.Equal(("Caught: 100 points", Color.white), (popup.text, popup.color));
 	}
 
@@ -172,7 +167,7 @@ public class JobTests : SceneTest {
 		s.Do("debug");
 		for (int i = 0; i < 200; i++)
 			s.Do("press 5");
-		Assert.InRange(UnityEngine.Object.FindObjectsOfType<Coin>().Length, 50, 110);
+		Assert.InRange(Scene.All<Coin>().Length, 50, 110);
 	}
 
 	[Fact]
@@ -327,14 +322,14 @@ public class JobTests : SceneTest {
 
 	[Fact]
 	public void LanguageButtonsSwitchTheTextsAndSaveTheChoice() {
-		Assert.Equal(new[] { "English", "Español" }, UnityEngine.Object.FindObjectsOfType<LanguageButton>().Select(b => b.text.text));
+		Assert.Equal(new[] { "English", "Español" }, Scene.All<LanguageButton>().Select(b => b.text.text));
 		s.Do("boats");
 		s.Do("language es");
 		Assert.Equal("es", PlayerPrefs.GetString("Language"));
 		Assert.Equal(("Bote", "Elegir"), (s.playerSelect.boatName.text, s.playerSelect.selectPlayerButtonText.text));
 		Assert.Equal("Puntos: 0", Label<ScoreManager>());
 		Assert.Contains("Pulsa jugar para pescar", s.Do("title"));
-		Assert.Equal("Objetivo", UnityEngine.Object.FindObjectsOfType<Localisation>().Single().GetLocalisedString("label.target"));
+		Assert.Equal("Objetivo", Scene.All<Localisation>().Single().GetLocalisedString("label.target"));
 	}
 
 	[Fact]

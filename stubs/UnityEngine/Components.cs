@@ -67,16 +67,11 @@ namespace UnityEngine {
 					Collider2D a = colliders[i], b = colliders[j];
 					if ((a.isTrigger || b.isTrigger) && (a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null)
 						&& a.Overlaps(b.transform.position, b.size) && now.Add((a, b)) && !touching.Contains((a, b))) {
-						Enter(a, b);
-						Enter(b, a);
+						a.gameObject.Message("OnTriggerEnter2D", b);
+						b.gameObject.Message("OnTriggerEnter2D", a);
 					}
 				}
 			touching = now;
-		}
-
-		static void Enter(Collider2D to, Collider2D other) {
-			foreach (MonoBehaviour script in to.gameObject.components.OfType<MonoBehaviour>().ToList())
-				script.Call("OnTriggerEnter2D", other);
 		}
 	}
 

@@ -103,6 +103,12 @@ namespace UnityEngine {
 			return c;
 		}
 
+		// Calls the method by name on every script of the object, private ones too.
+		internal void Message(string method, params object[] args) {
+			foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
+				script.Call(method, args);
+		}
+
 		public static GameObject Find(string name) {
 			return Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 		}
@@ -123,10 +129,8 @@ namespace UnityEngine {
 			return gameObject.GetComponent<T>();
 		}
 
-		// Calls the method by name on every script of the object, private ones too.
 		public void SendMessage(string methodName) {
-			foreach (MonoBehaviour script in gameObject.components.OfType<MonoBehaviour>().ToList())
-				script.Call(methodName);
+			gameObject.Message(methodName);
 		}
 	}
 
