@@ -16,12 +16,17 @@ public class LocalisedText : MonoBehaviour {
 
 		//Change language when it changes, we then call OnChangeLanguage
 		LanguageManager languageManager = LanguageManager.Instance;
-		// This handler is never removed, so a destroyed LocalisedText stays subscribed to later
-		// language changes.
 		languageManager.OnChangeLanguage += OnChangeLanguage;
 
 		//Update the text component now to change it to our set language.
 		OnChangeLanguage (languageManager);
+	}
+
+	void OnDestroy () {
+		// The manager may already be destroyed on shutdown.
+		if (LanguageManager.HasInstance) {
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+		}
 	}
 
 	/// <summary>

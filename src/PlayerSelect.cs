@@ -62,6 +62,13 @@ public class PlayerSelect : MonoBehaviour {
 		OnChangeLanguage(languageManager);
 	}
 
+	void OnDestroy () {
+		// The manager may already be destroyed on shutdown.
+		if (SmartLocalization.LanguageManager.HasInstance) {
+			SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+		}
+	}
+
 	// Update is called once per frame
 	void Update () {
 		//If were not auto sliding

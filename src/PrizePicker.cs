@@ -38,6 +38,13 @@ public class PrizePicker : MonoBehaviour {
 		//Initialize the view for first selected language.
 		OnChangeLanguage(languageManager);
 	}
+
+	void OnDestroy () {
+		// The manager may already be destroyed on shutdown.
+		if (SmartLocalization.LanguageManager.HasInstance) {
+			SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+		}
+	}
 	
 	// Update is called once per frame
 	void Update () {

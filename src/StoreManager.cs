@@ -55,6 +55,21 @@ public class StoreManager : MonoBehaviour {
 		restorePurchasesButton.SetActive(false);
 	}
 
+	// The store's events are static: a destroyed StoreManager must leave them.
+	void OnDestroy () {
+		StoreEvents.OnGoodBalanceChanged -= onGoodBalanceChanged;
+		StoreEvents.OnCurrencyBalanceChanged -= onCurrencyBalanceChanged;
+		StoreEvents.OnRestoreTransactionsStarted -= onRestoreTransactionsStarted;
+		StoreEvents.OnRestoreTransactionsFinished -= onRestoreTransactionsFinished;
+		StoreEvents.OnMarketPurchaseStarted -= onMarketPurchaseStarted;
+		StoreEvents.OnMarketPurchase -= onMarketPurchase;
+		StoreEvents.OnMarketPurchaseCancelled -= onMarketPurchaseCancelled;
+		StoreEvents.OnMarketPurchaseDeferred -= onMarketPurchaseDeferred;
+		HighwayEvents.OnGrowSyncInitialized -= onGrowSyncInitalized;
+		HighwayEvents.OnModelSyncFinished -= onModelSyncFinished;
+		HighwayEvents.OnStateSyncFinished -= onStateSyncFinished;
+	}
+
 	public void onCurrencyBalanceChanged(VirtualCurrency virtualCurrency, int balance, int amountAdded) {
 		// The cast exposes ID. Only the coin currency updates the label; other currencies are
 		// ignored.

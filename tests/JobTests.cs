@@ -300,6 +300,11 @@ public class JobTests : SceneTest {
 		}
 		Assert.Equal(1, StoreInventory.GetItemBalance("player2"));
 		Assert.Equal("Select", s.playerSelect.selectPlayerButtonText.text);
+		// A reloaded scene's old store hears no more store events.
+		GameObject oldLoading = s.store.loadingIndicator;
+		s.Do("restart");
+		s.Do("restore");
+		Assert.False(oldLoading.activeSelf);
 	}
 
 	[Fact]
@@ -330,6 +335,12 @@ public class JobTests : SceneTest {
 		Assert.Equal("Puntos: 0", Label<ScoreManager>());
 		Assert.Contains("Pulsa jugar para pescar", s.Do("title"));
 		Assert.Equal("Objetivo", Scene.All<Localisation>().Single().GetLocalisedString("label.target"));
+		// A destroyed label no longer follows the language.
+		Text target = Scene.All<TargetManager>().Single().GetComponent<Text>();
+		UnityEngine.Object.Destroy(target.gameObject);
+		Host.Frame(Scene.FrameTime);
+		s.Do("language en");
+		Assert.StartsWith("Objetivo", target.text);
 	}
 
 	[Fact]
