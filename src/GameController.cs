@@ -279,7 +279,7 @@ public class GameController : MonoBehaviour {
 		//Pull the player prefab from the PlayerSelect screen and instantiate it.
 		GameObject prefab = GetComponent<PlayerSelect>().ReturnPlayerPrefab();
 		// GameOver acts only while this instance exists.
-		player = (GameObject)Instantiate(prefab);
+		player = Instantiate(prefab);
 	}
 
 	public void PlayButtonPressed () {

@@ -59,9 +59,9 @@ public class PlayerControl : MonoBehaviour {
 
         //Calculate boat bounds so that edgecolier doesn't go too far off screen
         float boatWidth = GetComponent<SpriteRenderer>().bounds.size.x;
-		minScreenBounds = (Vector3)Camera.main.ScreenToWorldPoint(new Vector3(0,0,0));
+		minScreenBounds = Camera.main.ScreenToWorldPoint(new Vector3(0,0,0));
 		minScreenBounds.x += boatWidth / 2;
-		maxScreenBounds = (Vector3)Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0));
+		maxScreenBounds = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0));
 		maxScreenBounds.x -= boatWidth / 2;
 	}
 	
@@ -74,7 +74,7 @@ public class PlayerControl : MonoBehaviour {
 			if (Input.touchCount > 0) {
 				//Start targeting if a valid target
 				if (Input.GetTouch(0).phase == TouchPhase.Began) {
-					Vector3 pos = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+					Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 					// Layer 4 is the harpoon slider; only touches starting on it begin aiming.
 					LayerMask layerMask = 1 << 4;		//Harpoon Slider
 					RaycastHit2D hit = Physics2D.Raycast(pos, Vector2.zero, Mathf.Infinity, layerMask);
@@ -95,7 +95,7 @@ public class PlayerControl : MonoBehaviour {
 			// set the same flags.
 			if (Input.GetMouseButtonDown (0)) {
 				//Identical to above but just on the mouse button being pressed.
-				Vector3 pos = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				LayerMask layerMask = 1 << 4;		//Harpoon Slider
 				RaycastHit2D hit = Physics2D.Raycast(pos, Vector2.zero, Mathf.Infinity, layerMask);
 				if (hit.collider != null) {

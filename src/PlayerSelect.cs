@@ -152,7 +152,7 @@ public class PlayerSelect : MonoBehaviour {
 
 	void PopulateList() {
 		foreach(var item in itemList) {
-			GameObject newButton = Instantiate(button) as GameObject;
+			GameObject newButton = Instantiate(button);
 			PlayerButton playerButton = newButton.GetComponent<PlayerButton>();
 			playerButton.icon.sprite = item.icon;
 			newButton.transform.SetParent(contentPanel, false);

@@ -18,7 +18,7 @@ public class ShowAvailableLanguages : MonoBehaviour {
 		//Go through each available languages and create a button with the information on the button saved
 		//Needs to be set as child and scale is buggy.
 		for (int i = 0; i < availableLanguages.Count; i++) {
-			GameObject tempButton = (GameObject)Instantiate (buttonPrefab);
+			GameObject tempButton = Instantiate (buttonPrefab);
 			// worldPositionStays is true, so the layout parent's scale is applied and must be
 			// reset below.
 			tempButton.transform.SetParent (transform, true);

@@ -51,7 +51,7 @@ public class StoreManager : MonoBehaviour {
 		SoomlaStore.Initialize(new FishingFrenzyAssets());
 		
 		// Set our balance amounts
-		currencyBalance.text = (StoreInventory.GetItemBalance("fishing_coin_currency")).ToString ();
+		currencyBalance.text = StoreInventory.GetItemBalance("fishing_coin_currency").ToString ();
 		restorePurchasesButton.SetActive(false);
 	}
 
@@ -71,9 +71,8 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	public void onCurrencyBalanceChanged(VirtualCurrency virtualCurrency, int balance, int amountAdded) {
-		// The cast exposes ID. Only the coin currency updates the label; other currencies are
-		// ignored.
-		switch (((SoomlaEntity<VirtualItem>)(virtualCurrency)).ID) {
+		// Only the coin currency updates the label; other currencies are ignored.
+		switch (virtualCurrency.ID) {
 		case "fishing_coin_currency": 
 			currencyBalance.text = balance.ToString();
 			break;
@@ -81,7 +80,7 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	public void onGoodBalanceChanged(VirtualGood good, int balance, int amountAdded) {
-		SoomlaUtils.LogDebug("TAG", ((SoomlaEntity<VirtualItem>)(good)).ID + " now has a balance of " + balance);
+		SoomlaUtils.LogDebug("TAG", good.ID + " now has a balance of " + balance);
 	}
 
 	// Grow events

@@ -6,11 +6,6 @@ using System.Linq;
 using UnityEngine;
 
 namespace Soomla {
-	public class SoomlaEntity<T> {
-		public string Name;
-		public string ID;
-	}
-
 	public static class SoomlaUtils {
 		public static void LogDebug(string tag, string message) {
 			Debug.Log(tag + ": " + message);
@@ -24,9 +19,10 @@ namespace Soomla.Store {
 		VirtualGood[] GetGoods();
 	}
 
-	public class VirtualItem : SoomlaEntity<VirtualItem> {
+	public class VirtualItem {
+		public string ID;
+
 		public VirtualItem(string name, string description, string itemId) {
-			Name = name;
 			ID = itemId;
 		}
 	}
