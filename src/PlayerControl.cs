@@ -33,9 +33,9 @@ public class PlayerControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		//Get gamecontroller so we can communicate with it
-		GameObject temp = GameObject.FindWithTag("GameController");
-		if (temp != null) {
-			gameController = temp.GetComponent<GameController>();
+		GameObject gameControllerObject = GameObject.FindWithTag("GameController");
+		if (gameControllerObject != null) {
+			gameController = gameControllerObject.GetComponent<GameController>();
 		}
 		
 		//Cache rigidbody

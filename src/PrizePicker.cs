@@ -17,11 +17,11 @@ public class PrizePicker : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Get our main game controller
-		GameObject boatControllerGO = GameObject.FindWithTag ("GameController");
+		GameObject gameControllerObject = GameObject.FindWithTag ("GameController");
 		// Without an object tagged GameController, gameController stays null and PurchasePrize
 		// throws.
-		if (boatControllerGO != null) {
-			gameController = boatControllerGO.GetComponent <GameController>();
+		if (gameControllerObject != null) {
+			gameController = gameControllerObject.GetComponent <GameController>();
 		}
 
 		animator = GetComponent<Animator>();
@@ -65,10 +65,10 @@ public class PrizePicker : MonoBehaviour {
 		gameController.AddCoins (-100);
 
 		// Give a player an item from this ucket
-		PlayerSelect playerSelect_ = gameController.GetComponent<PlayerSelect>();
+		PlayerSelect playerSelect = gameController.GetComponent<PlayerSelect>();
 
 		// Get some random item
-		unlockedItem = playerSelect_.UnlockRandomItem ();
+		unlockedItem = playerSelect.UnlockRandomItem ();
 		prizeImage.sprite = unlockedItem.icon;
 		boatTitle.text = SmartLocalization.LanguageManager.Instance.GetTextValue (unlockedItem.localisationKey);
 		
