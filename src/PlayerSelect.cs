@@ -44,10 +44,9 @@ public class PlayerSelect : MonoBehaviour {
 		selectedPlayer = PlayerPrefs.GetInt("CurrentPlayer");
 		buttonWidth = button.GetComponent<RectTransform>().rect.width;
 		PopulateList();
-		int buttonLength = itemList.Count;
 		// Sized after PopulateList so that it holds one slot per item; Update indexes it by
 		// itemList.Count.
-		distance = new float[buttonLength];
+		distance = new float[itemList.Count];
 
 		//Get the audiosource
 		audioSource = GetComponent<AudioSource>();
